@@ -1,0 +1,41 @@
+using UnityEngine;
+
+[System.Serializable]
+public class BallCollision : MonoBehaviour
+{
+  public AudioSource Source;
+  public AudioClip PostHit;
+  public AudioClip[] Save;
+
+  public void OnCollisionEnter(Collision collision)
+  {
+    // Any collision cancels the constant push on the ball.
+    GetComponent<ConstantForce>().force = Vector3.zero;
+    if(collision.gameObject.tag == "Post")
+    {
+      AudioSource.PlayClipAtPoint(PostHit, Vector3.zero);
+      Handheld.Vibrate();
+    }
+  }
+  public void OnTriggerEnter(Collider other)
+  {
+    if (other.gameObject.tag == "Glove" || other.gameObject.tag == "Glove2")
+      if(!Game.HitGlove && !GetComponent<Rigidbody>().isKinematic)
+      {
+        Game.HitGlove = true;
+        // Only the first glove touch per shot changes the ball, because Game.HitGlove is set
+        // before the change; a kinematic ball is skipped. Sideways speed drops to a quarter, e.g.
+        // 8 becomes 2.
+        float val = GetComponent<Rigidbody>().velocity.x / 4;
+        var vel = GetComponent<Rigidbody>().velocity;
+        vel.x = val;
+        GetComponent<Rigidbody>().velocity = vel;
+        // Forward speed becomes a sixth and always points toward negative z, e.g. 12 becomes -2.
+        float val2 = -Mathf.Abs(GetComponent<Rigidbody>().velocity.z / 6);
+        var vel2 = GetComponent<Rigidbody>().velocity;
+        vel2.z = val2;
+        GetComponent<Rigidbody>().velocity = vel2;
+        Source.PlayOneShot(Save[Random.Range(0, Save.Length)], 0.2f);
+      }
+  }
+}
