@@ -7,7 +7,6 @@ using System.Text.RegularExpressions;
 
 using UnityEngine;
 
-using Boo.Lang;
 using Random = UnityEngine.Random;
 
 
@@ -1749,6 +1748,8 @@ public class Game : MonoBehaviour
         }
         
         StopCoroutine("SimMatch");
+        // The last round's keeper log would otherwise run on into the next match's log.
+        StopCoroutine("SendGlovePosition");
         
         Menus.Score("gamesPlayed");
         
@@ -1911,8 +1912,8 @@ public class Game : MonoBehaviour
         
         var HasShared = false;
         
-        // Runs until the coroutine is stopped. Sharing gives 100 XP once per game.
-        while(true)
+        // Runs until the next game loads. Sharing gives 100 XP once per game.
+        while(Menus.GameEnded)
         {
             if(HasShared == false)
                 if(Menus.SelectedButton == "GameOverShareTwitter" || Menus.SelectedButton == "GameOverShareFacebook")
@@ -2653,6 +2654,11 @@ public class Game : MonoBehaviour
     {
         var Item = EquipmentVisible[EquipmentKind];
         var Tier = TierVisible[EquipmentKind];
+        
+        // Clears an upgrade preview and shows the item's upgrade levels.
+        DeactivateEquipmentUpgrades();
+        for(var i = 0 ; i < Sport.Equipment[EquipmentKind].UpgradeCategories.Length ; i++)
+            SetEquipmentUpgradeLevel(i, GetEquipmentUpgradeLevel(EquipmentKind, Item, i));
         
         if(EquipmentKind == 0)
         {
