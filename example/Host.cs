@@ -15,6 +15,8 @@ public static class Host
     private const string Buttons = "MainPlay MainEquipment MainTrophies MainGames TickerGetMore TickerFriend PlayExhibition PlaySeason PlayPlayoffs Categories#2 AccoladesAchievements AccoladesLeaderboards More#6 StorePrize StoreOverlay#4 StoreProPack StoreRestore EquipmentSelect EquipmentUpgrades#2 EquipmentButtons#4 EquipmentArrowLeft EquipmentArrowRight EquipmentBack AchievementsArrowLeft AchievementsArrowRight SeasonNTeamButton#16 SeasonRPlay SeasonRArrow SeasonRNew SeasonPPlay PlayoffsPlay PopupExit PopupTwo1 PopupTwo2 GameOverRematch GameOverQuit GameOverContinue GameOverShareTwitter GameOverShareFacebook GameOverVideo Pause";
     private const string Labels = "MainMoreBadge TickerCurrency TickerLevel TickerLevelFill TickerFriends TickerPopularity PlayBoxBody StorePrizeTimer FriendMyBoxCode EquipmentName EquipmentStatNames#2 EquipmentStatValues#2 EquipmentStatUpgradeValues#2 EquipmentUpgradeArrows#2 EquipmentFills#2 EquipmentUpgradeValues#2 EquipmentUpgradeOverlays#2 EquipmentUpgradeCoins#2 EquipmentUpgradeCosts#2 EquipmentUpgradeDarks#2 EquipmentUpgradeFills#2 EquipmentSelectText EquipmentUnlockCoin EquipmentUnlockCost AchievementsAllTrophies AchievementsAllProgress AchievementsDescriptions#3 AchievementsTitles#3 AchievementsCoins#3 AchievmentsPayouts#3 AchievementsProgresses#3 AchievementsTrophies#3 SeasonNTeamImage#16 SeasonROppImage SeasonRWeek SeasonRPrizeAmount SeasonROppRecord SeasonRStandingsDivisions#2 SeasonRStandingsTeams#2 SeasonRStandingsRecords#2 SeasonPRound SeasonPPrizeAmount SeasonPNames#1-2 PlayoffsRound PlayoffsPrizeAmount PlayoffsNames#1-3 PlayoffsNamesChamp#1-2 PopupTitle PopupText PopupTwoTitle PopupTwoText GameOverNames GameOverScores GameOverSpeech GameOverLevel GameOverLevelFill GameOverStatValues GameOverStatExplanation GameOverCoinValues GameOverCoinFinal GameOverQuitText GameOverRematchText GameOverVideoValue GameOverVictory GameOverDefeat GameOverShare GameOverVideoMenu ScoreFontLeft ScoreFontRight NameFontLeft NameFontRight HUDResult#10 Drawers#4 DrawerTickerLeft DrawerTickerRight ResultGoal ResultMiss ResultSave";
 
+    private static readonly string[] Groups = Menus.Groups.Concat(new[] { "Main", "Ticker" }).ToArray();
+
     // Groups inside other groups.
     private static readonly Dictionary<string, string> SubGroups = new Dictionary<string, string>
     {
@@ -179,11 +181,11 @@ public static class Host
     // small rectangle on the screen; buttons lie above the other elements.
     private static void BuildUI()
     {
-        foreach (var Name in Menus.Groups.Concat(SubGroups.Keys))
+        foreach (var Name in Groups.Concat(SubGroups.Keys))
             Make(Name, Vector3.zero);
         foreach (var Group in SubGroups)
             Objects[Group.Key].transform.parent = Objects[Group.Value].transform;
-        foreach (var Group in Menus.Groups.Concat(SubGroups.Keys))
+        foreach (var Group in Groups.Concat(SubGroups.Keys))
             Places[Group] = Group;
         ButtonNames.UnionWith(Expand(Buttons));
 
@@ -336,7 +338,9 @@ public static class Host
     // The shown groups, then each shown text as "Name: text" and each shown button as [Name].
     private static void PrintScreen()
     {
-        Engine.Print("Screen: " + string.Join(", ", Menus.Groups.Concat(SubGroups.Keys).Where(Name => !ButtonNames.Contains(Name) && Objects[Name].activeInHierarchy)));
+        var Z = Camera.transform.position.z;
+        Engine.Print("View: " + (Menus.GameMode == 0 ? "menu" : Z > 48 ? "keeper, in the goal" : "shooter, behind the ball"));
+        Engine.Print("Screen: " + string.Join(", ", Groups.Concat(SubGroups.Keys).Where(Name => !ButtonNames.Contains(Name) && Objects[Name].activeInHierarchy)));
         foreach (var Object in Objects.Values.Where(Visible))
         {
             var Text = Object.guiText.enabled && Object.guiText.text != null ? Object.guiText.text.Replace("\n", " | ") : string.Empty;

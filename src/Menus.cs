@@ -55,8 +55,9 @@ public class Menus : MonoBehaviour
     [System.NonSerialized]
     public static float TimeUntilNextPrize = 0;
 
-    // The menu groups that RestartMenus hides; the other UI objects sit inside them.
-    public static readonly string[] Groups = { "Main", "Ticker", "Play", "Categories", "Accolades", "More", "Store", "Friend", "Equipment", "Achievements", "SeasonN", "SeasonR", "SeasonP", "Playoffs", "GameOver", "Pause", "Score", "Popup", "PopupTwo" };
+    // The menu groups that RestartMenus hides; the other UI objects sit inside them or in the
+    // button bar (Main) and the ticker, which stay on the menu screens.
+    public static readonly string[] Groups = { "Play", "Categories", "Accolades", "More", "Store", "Friend", "Equipment", "Achievements", "SeasonN", "SeasonR", "SeasonP", "Playoffs", "GameOver", "Pause", "Score", "Popup", "PopupTwo" };
 
     private Game TheGame;
     private Dictionary<string, GameObject> Objects;
