@@ -15,7 +15,7 @@ public static class Host
     private const string Buttons = "MainPlay MainEquipment MainTrophies MainGames TickerGetMore TickerFriend PlayExhibition PlaySeason PlayPlayoffs Categories#2 AccoladesAchievements AccoladesLeaderboards More#6 StorePrize StoreOverlay#4 StoreProPack StoreRestore EquipmentSelect EquipmentUpgrades#2 EquipmentButtons#4 EquipmentArrowLeft EquipmentArrowRight EquipmentBack AchievementsArrowLeft AchievementsArrowRight SeasonNTeamButton#16 SeasonRPlay SeasonRArrow SeasonRNew SeasonPPlay PlayoffsPlay PopupExit PopupTwo1 PopupTwo2 GameOverRematch GameOverQuit GameOverContinue GameOverShareTwitter GameOverShareFacebook GameOverVideo Pause";
     private const string Labels = "MainMoreBadge TickerCurrency TickerLevel TickerLevelFill TickerFriends TickerPopularity PlayBoxBody StorePrizeTimer FriendMyBoxCode EquipmentName EquipmentStatNames#2 EquipmentStatValues#2 EquipmentStatUpgradeValues#2 EquipmentUpgradeArrows#2 EquipmentFills#2 EquipmentUpgradeValues#2 EquipmentUpgradeOverlays#2 EquipmentUpgradeCoins#2 EquipmentUpgradeCosts#2 EquipmentUpgradeDarks#2 EquipmentUpgradeFills#2 EquipmentSelectText EquipmentUnlockCoin EquipmentUnlockCost AchievementsAllTrophies AchievementsAllProgress AchievementsDescriptions#3 AchievementsTitles#3 AchievementsCoins#3 AchievmentsPayouts#3 AchievementsProgresses#3 AchievementsTrophies#3 SeasonNTeamImage#16 SeasonROppImage SeasonRWeek SeasonRPrizeAmount SeasonROppRecord SeasonRStandingsDivisions#2 SeasonRStandingsTeams#2 SeasonRStandingsRecords#2 SeasonPRound SeasonPPrizeAmount SeasonPNames#1-2 PlayoffsRound PlayoffsPrizeAmount PlayoffsNames#1-3 PlayoffsNamesChamp#1-2 PopupTitle PopupText PopupTwoTitle PopupTwoText GameOverNames GameOverScores GameOverSpeech GameOverLevel GameOverLevelFill GameOverStatValues GameOverStatExplanation GameOverCoinValues GameOverCoinFinal GameOverQuitText GameOverRematchText GameOverVideoValue GameOverVictory GameOverDefeat GameOverShare GameOverVideoMenu ScoreFontLeft ScoreFontRight NameFontLeft NameFontRight HUDResult#10 Drawers#4 DrawerTickerLeft DrawerTickerRight ResultGoal ResultMiss ResultSave";
 
-    private static readonly string[] Groups = Menus.Groups.Concat(new[] { "Main", "Ticker" }).ToArray();
+    private static readonly string[] Groups = Menus.Groups.Concat(new[] { "Main", "Ticker", "Popup", "PopupTwo" }).ToArray();
 
     // Groups inside other groups.
     private static readonly Dictionary<string, string> SubGroups = new Dictionary<string, string>
@@ -214,10 +214,9 @@ public static class Host
         Objects["DrawerTickerLeft"].guiTexture.pixelInset = new Rect(-154, 0, 22, 14);
         Objects["DrawerTickerRight"].guiTexture.pixelInset = new Rect(153.5f, 0, 22, 14);
         foreach (var Name in new[] { "ResultGoal", "ResultMiss", "ResultSave" })
-        {
             Objects[Name].transform.position = new Vector3(0.5f, 0.6f, 2);
+        foreach (var Name in new[] { "ResultGoal", "ResultMiss", "ResultSave", "Popup", "PopupTwo" })
             Objects[Name].SetActive(false);
-        }
     }
 
     // Sets a behaviour's public fields from the scene by name (arrays: name plus index).

@@ -55,9 +55,10 @@ public class Menus : MonoBehaviour
     [System.NonSerialized]
     public static float TimeUntilNextPrize = 0;
 
-    // The menu groups that RestartMenus hides; the other UI objects sit inside them or in the
-    // button bar (Main) and the ticker, which stay on the menu screens.
-    public static readonly string[] Groups = { "Play", "Categories", "Accolades", "More", "Store", "Friend", "Equipment", "Achievements", "SeasonN", "SeasonR", "SeasonP", "Playoffs", "GameOver", "Pause", "Score", "Popup", "PopupTwo" };
+    // The menu groups that RestartMenus hides; the other UI objects sit inside them, in the
+    // button bar (Main) and the ticker, which stay on the menu screens, or in the popups, which
+    // stay until their buttons close them.
+    public static readonly string[] Groups = { "Play", "Categories", "Accolades", "More", "Store", "Friend", "Equipment", "Achievements", "SeasonN", "SeasonR", "SeasonP", "Playoffs", "GameOver", "Pause", "Score" };
 
     private Game TheGame;
     private Dictionary<string, GameObject> Objects;

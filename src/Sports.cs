@@ -352,6 +352,8 @@ public class Sports : MonoBehaviour
 
     public virtual Recording TakeR()
     {
+        // The stock laid in before sign-in may hold the player's own matches.
+        Rs.RemoveAll(R => R.Name == Menus.PlayerName);
         if(Rs.Count == 0)
             return null;
 
