@@ -1465,9 +1465,7 @@ public class Game : MonoBehaviour
         }
         else
         {
-            // The size comes from the browsed glove and tier, not from the Type and Tier
-            // arguments.
-            YourGloveSize = CalculateGloveSize(EquipmentVisible[1], TierVisible[1]);
+            YourGloveSize = CalculateGloveSize(Type, Tier);
             GloveTextureYou = GloveTextures[Type];
             GloveColorYou = GloveColorTextures[Tier];
         }
@@ -2204,6 +2202,8 @@ public class Game : MonoBehaviour
         {
             Saver.Set("ProPack", true);
             Saver.Save();
+            // The chosen ball takes the pack's full stats at once.
+            SetEquipment(0, Saver.GetInt("CurrentEquipment0"), Saver.GetInt("CurrentTier0"));
         }
     }
 

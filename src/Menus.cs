@@ -96,6 +96,9 @@ public class Menus : MonoBehaviour
 
         for(var i = 0 ; i < App.MoreApps.Length ; i++)
             Get("More" + i).guiText.text = App.MoreApps[i].ImageName;
+
+        // A prize claimed before this launch keeps its timer from the start.
+        TimeUntilNextPrize = (float)(Saver.GetDate("NextPrize") - DateTime.Now).TotalSeconds;
     }
 
     public virtual GameObject Get(string Name)
@@ -291,6 +294,10 @@ public class Menus : MonoBehaviour
 
         TheGame.AddFriends(Saver.GetInt("friends"));
 
+        Achievement("friend1", Saver.GetInt("friends") / 1f * 100);
+        Achievement("friend2", Saver.GetInt("friends") / 5f * 100);
+        Achievement("friend3", Saver.GetInt("friends") / 20f * 100);
+
         Popup(Loc.L("SignedIn"), Loc.L("SignedInEx") + PlayerName);
     }
 
@@ -349,6 +356,8 @@ public class Menus : MonoBehaviour
 
     public virtual IEnumerator ReportYourSimData()
     {
+        Achievement("playAMatch", 100);
+
         TheGame.MatchPrefixGenerate();
         MatchServer.Report(PlayerName, MatchPrefix, MatchAction);
 

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -16,9 +17,12 @@ public abstract class Play
         PlayerPrefs.DeleteAll();
         Billing.Paid.Clear();
         GameServices.Scores.Clear();
+        GameServices.Achievements.Clear();
         GameServices.Alias = "Ben";
         MatchServer.Friends.Clear();
         MatchServer.Popularity.Clear();
+        // The server holds only its shipped recordings again.
+        typeof(MatchServer).GetField("Kept", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         Engine.Output = Out;
         UnityEngine.Random.InitState(1);
     }
@@ -57,20 +61,23 @@ public abstract class Play
         Run("press PlayExhibition", "press PopupExit");
     }
 
-    // Each round: a swipe (a kick when shooting), then a touch held where the gloves should go.
+    // Each round: a swipe (a kick when shooting), then a touch held where the gloves should go;
+    // the aim and the glove spot change from round to round.
     protected string PlayRounds(int Rounds)
     {
         var Printed = string.Empty;
         for (var i = 0; i < Rounds && !Shown("GameOver"); i++)
-            Printed += Run("swipe 240 40 250 300 5", "hold 200 120 150", "wait 2");
+            Printed += Run("swipe 240 40 " + (250 + i % 3 * 30) + " 300 5", "hold " + (200 + i % 4 * 30) + " 120 150", "wait 2");
         return Printed;
     }
 
-    // Plays the match on to its game-over screen.
+    // Plays the match on to its game-over screen, and closes the trophy popup of a first match.
     protected string PlayMatch()
     {
         var Printed = PlayRounds(40) + Run("wait 4");
         Assert.True(Shown("GameOver"));
+        if (Shown("Popup") && Text("PopupText").StartsWith("Baby Steps"))
+            Printed += Run("press PopupExit");
         return Printed;
     }
 }
