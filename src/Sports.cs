@@ -68,7 +68,7 @@ public class Sports : MonoBehaviour
         for(var i = 0 ; i < Result.Items.Length ; i++)
         {
             // Strength follows the tier-0 price (item 0 is free); equal prices differ in balance
-            var Factor = Mathf.Sqrt(UnlockPrice("Equipment" + Kind + "_" + i + "_0") / 1000f);
+            var Factor = Mathf.Sqrt(Menus.UnlockValue("Equipment" + Kind + "_" + i + "_0") / 1000f);
             var Balance = 0.01f * (((i * 7 + Kind * 3) % 5) - 2);
             Result.Items[i] = new EquipmentItem();
             Result.Items[i].BaseStats = new float[] { 0.14f + Factor * (0.36f + Balance), 0.14f + Factor * (0.36f - Balance) };
@@ -81,14 +81,6 @@ public class Sports : MonoBehaviour
             Result.UpgradeCategories[c].UpgradeAmount = new float[] { c == 0 ? 0.02f : 0, c == 1 ? 0.02f : 0 };
         }
         return Result;
-    }
-
-    public virtual int UnlockPrice(string Name)
-    {
-        for(var i = 0 ; i < App.Unlocks.Length ; i++)
-            if(App.Unlocks[i].Name == Name)
-                return App.Unlocks[i].Value;
-        return 0;
     }
 
     public virtual int[] ParseInts(string Text, int Count, bool Identity)
