@@ -6,7 +6,8 @@ using Xunit;
 
 public class EconomyTests : Play
 {
-    private const string Product = "com.evbebex.soccershowdown2014.";
+    // The store ids' prefix, set by App.Initialize when the game starts.
+    private static string Product => App.BundleID + ".";
 
     // Runs the steps; a name (capitalised) is pressed.
     private string Press(params string[] Steps) => Run(Steps.Select(S => char.IsUpper(S[0]) ? "press " + S : S).ToArray());

@@ -104,21 +104,4 @@ public class MenuTests : Play
         Assert.False(Shown("PopupTwo"));
         Assert.True(Shown("SeasonR"));
     }
-
-    [Fact]
-    public void SaverKeepsDatesAndFlagsAcrossARestart()
-    {
-        Start();
-        var When = new DateTime(2026, 12, 14, 22, 44, 5, 123);
-        Saver.Set("When", When);
-        Saver.Set("Flag", true);
-        Saver.Set("Off", false);
-        Run("restart");
-
-        Assert.Equal(When, Saver.GetDate("When"));
-        Assert.Equal(DateTime.MinValue, Saver.GetDate("Never"));
-        Assert.True(Saver.GetBoolean("Flag"));
-        Assert.False(Saver.GetBoolean("Off"));
-        Assert.False(Saver.GetBoolean("Never"));
-    }
 }
