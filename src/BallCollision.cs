@@ -13,7 +13,7 @@ public class BallCollision : MonoBehaviour
     GetComponent<ConstantForce>().force = Vector3.zero;
     if(collision.gameObject.tag == "Post")
     {
-      AudioSource.PlayClipAtPoint(PostHit, Vector3.zero);
+      AudioSource.PlayClipAtPoint(PostHit, transform.position);
       Handheld.Vibrate();
     }
   }

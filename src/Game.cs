@@ -1881,9 +1881,9 @@ public class Game : MonoBehaviour
         var CoinsWinStreak = Mathf.Clamp(Saver.GetInt("CoinsWinStreak") * 2, 0, 10);
         
         // Beating a more popular opponent adds 2 XP per popularity point of difference, up to 200.
-        // There is no bonus in season mode.
-        var PopularityBonus = Mathf.Clamp((Saver.GetInt("Popularity") - OpponentPopularity) * 2, 0, 200);
-        if(IsSeason)
+        // There is no bonus in season mode or on a loss.
+        var PopularityBonus = Mathf.Clamp((OpponentPopularity - Saver.GetInt("Popularity")) * 2, 0, 200);
+        if(IsSeason || YourScore <= OppScore)
             PopularityBonus = 0;
         
         AddXP(VictoryBonus + AccuracyBonus + PopularityBonus);
@@ -1906,7 +1906,7 @@ public class Game : MonoBehaviour
         
         Menu.Get("GameOverCoinValues").guiText.text = CoinsVictory + "\n" + CoinsWinStreak + "\n" + "5" + "\n";
 
-        StartCoroutine(GameOverCoinCount(CoinsVictory + CoinsWinStreak + 5));
+        StartCoroutine("GameOverCoinCount", CoinsVictory + CoinsWinStreak + 5);
         
         var HasShared = false;
         
@@ -2444,7 +2444,7 @@ public class Game : MonoBehaviour
             ChooseGlove(false, SeasonConvertOpponent(Sport.Ssn_CurOpponent()), OppRank);
             OppDifficulty = Sport.Ssn_CurDifficulty();
             OppBallCurve = OppDifficulty;
-            OppGloveSize = CalculateGloveSize(EquipmentVisible[1], TierVisible[1]);
+            OppGloveSize = CalculateGloveSize(SeasonConvertOpponent(Sport.Ssn_CurOpponent()), OppRank);
             
             if(Sport.Ssn_CurWeek() <= Sport.kSsnWeeksReg)
             {
@@ -3093,10 +3093,10 @@ public class Game : MonoBehaviour
                             EquipmentStatUpgradeValues[i].text = (UpgradeAmount * 1000).ToString();
                             EquipmentUpgradeFills[i].gameObject.SetActive(true);
                             
-                            var newWidth = EquipmentFills[i].pixelInset.width + (UpgradeAmount * 158.5f * Settings.Scale);
+                            var newHeight = EquipmentFills[i].pixelInset.height + (UpgradeAmount * 165 * Settings.Scale);
                             
                             var tr = EquipmentUpgradeFills[i].pixelInset;
-                            tr.width = newWidth;
+                            tr.height = newHeight;
                             EquipmentUpgradeFills[i].pixelInset = tr;
                         }
                     }
