@@ -277,8 +277,8 @@ public class Game : MonoBehaviour
     public virtual void Start()
     {
         #region Properties
-        Menu = (Menus)GetComponent(typeof(Menus));
-        Sport = (Sports)GetComponent(typeof(Sports));
+        Menu = GetComponent<Menus>();
+        Sport = GetComponent<Sports>();
         
         HUDX = (Texture)Resources.Load("ScoreResultX" + Settings.Suffix);
         HUDO = (Texture)Resources.Load("ScoreResultO" + Settings.Suffix);
@@ -299,7 +299,7 @@ public class Game : MonoBehaviour
         ShowPlay();
         #endregion
         #region Equipment Code
-        CoinAudio = (AudioSource)gameObject.AddComponent("AudioSource");
+        CoinAudio = gameObject.AddComponent<AudioSource>();
         CoinAudio.clip = CoinSound;
         CoinAudio.volume = 0.4f;
 
@@ -485,8 +485,8 @@ public class Game : MonoBehaviour
                 {
                     // After the kick the sway shrinks toward a floor of 2 for both amplitude and
                     // speed. Amplitude starts at 0.5, so the first frame jumps it up to 2.
-                    CameraSwayAmp = Mathf.Clamp(CameraSwayAmp - Time.deltaTime * 5, 2, (float)999);
-                    CameraSwaySpeed = Mathf.Clamp(CameraSwaySpeed - Time.deltaTime * 4, 2, (float)999);
+                    CameraSwayAmp = Mathf.Clamp(CameraSwayAmp - Time.deltaTime * 5, 2, 999);
+                    CameraSwaySpeed = Mathf.Clamp(CameraSwaySpeed - Time.deltaTime * 4, 2, 999);
                 }
 
                 CameraSway.x += 1.2f * Time.deltaTime * CameraSwaySpeed;
@@ -513,7 +513,7 @@ public class Game : MonoBehaviour
                     GloveTargetPosition.x = Mathf.Clamp(RaycastHit.point.x * 1.05f, -3.72f, 3.72f);
                     // The lower bound keeps the bigger gloves above the ground. It is -0.87 + 1.3
                     // × the glove scale, so scale 0.3 gives -0.48.
-                    GloveTargetPosition.y = Mathf.Clamp(RaycastHit.point.y * 1.2f + 0.1f, -0.87f + Glove.transform.localScale.y / 1 + (0.3f * Glove.transform.localScale.y), 1);
+                    GloveTargetPosition.y = Mathf.Clamp(RaycastHit.point.y * 1.2f + 0.1f, -0.87f + Glove.transform.localScale.y + (0.3f * Glove.transform.localScale.y), 1);
                 }
                 #endregion
             }
@@ -645,7 +645,7 @@ public class Game : MonoBehaviour
             }
             
             GloveTargetPosition.x = Mathf.Clamp(GloveTargetPosition.x, -3.72f, 3.72f);
-            GloveTargetPosition.y = Mathf.Clamp(GloveTargetPosition.y, -0.87f + Glove.transform.localScale.y / 1 + (0.3f * Glove.transform.localScale.y), 1);
+            GloveTargetPosition.y = Mathf.Clamp(GloveTargetPosition.y, -0.87f + Glove.transform.localScale.y + (0.3f * Glove.transform.localScale.y), 1);
             
             yield return null;
         }
@@ -675,13 +675,13 @@ public class Game : MonoBehaviour
         {
             // Follows the ball's x within ±35 and exaggerates its height by 1.6, so high shots
             // tilt the view more.
-            TargetRotation = Quaternion.LookRotation(new Vector3(Mathf.Clamp(Ball.transform.position.x, -35, 35) / 1, Mathf.Clamp(Ball.transform.position.y * 1.6f, 0, 100), Ball.transform.position.z) - transform.position);
+            TargetRotation = Quaternion.LookRotation(new Vector3(Mathf.Clamp(Ball.transform.position.x, -35, 35), Mathf.Clamp(Ball.transform.position.y * 1.6f, 0, 100), Ball.transform.position.z) - transform.position);
             transform.rotation = Quaternion.Slerp(transform.rotation, TargetRotation, 0.8f * Time.deltaTime);
             
             // The camera dolly slows once the ball passes z = 30 and never reverses, because speed
             // is clamped at 0.
             if(Ball.transform.position.z > 30)
-                MoveSpeed = Mathf.Clamp(MoveSpeed - 4 * Time.deltaTime, 0, (float)999);
+                MoveSpeed = Mathf.Clamp(MoveSpeed - 4 * Time.deltaTime, 0, 999);
             
             var TV = transform.position;
             TV.z = transform.position.z + MoveSpeed * Time.deltaTime;
@@ -1667,7 +1667,7 @@ public class Game : MonoBehaviour
             GloveTargetPosition.x = Mathf.Clamp(GloveTargetPosition.x, -3.72f, 3.72f);
             // Clamped just like local input, so replayed or remote data can't move the gloves out
             // of bounds.
-            GloveTargetPosition.y = Mathf.Clamp(GloveTargetPosition.y, -0.87f + Glove.transform.localScale.y / 1 + (0.3f * Glove.transform.localScale.y), 1);
+            GloveTargetPosition.y = Mathf.Clamp(GloveTargetPosition.y, -0.87f + Glove.transform.localScale.y + (0.3f * Glove.transform.localScale.y), 1);
         }
     }
 
@@ -2394,8 +2394,8 @@ public class Game : MonoBehaviour
             // The championship round's names are comma separated, as the two finalists.
             var Divide = Regex.Split(Sport.Plf_NamesByRound(4), ",");
             
-            Menu.Get("PlayoffsNamesChamp1").guiText.text = Divide[0].ToString();
-            Menu.Get("PlayoffsNamesChamp2").guiText.text = Divide[1].ToString();
+            Menu.Get("PlayoffsNamesChamp1").guiText.text = Divide[0];
+            Menu.Get("PlayoffsNamesChamp2").guiText.text = Divide[1];
         }
     }
 
@@ -2438,7 +2438,7 @@ public class Game : MonoBehaviour
             
             // The opponent's tier rises over the season. It is floor(week/total × 4) − 1, clamped
             // at 0.
-            var OppRank = (int)Mathf.Clamp(Mathf.Floor((float)Sport.Ssn_CurWeek() / (Sport.kSsnWeeksReg + Sport.kSsnPlfRounds) * 4) - 1, 0, (float)999);
+            var OppRank = (int)Mathf.Clamp(Mathf.Floor((float)Sport.Ssn_CurWeek() / (Sport.kSsnWeeksReg + Sport.kSsnPlfRounds) * 4) - 1, 0, 999);
             
             ChooseBall(false, SeasonConvertOpponent(Sport.Ssn_CurOpponent()), OppRank);
             ChooseGlove(false, SeasonConvertOpponent(Sport.Ssn_CurOpponent()), OppRank);

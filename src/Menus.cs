@@ -76,7 +76,7 @@ public class Menus : MonoBehaviour
         else
             Game.Language = "English";
 
-        TheGame = (Game)GetComponent(typeof(Game));
+        TheGame = GetComponent<Game>();
 
         foreach(var Entry in App.Achievements)
         {

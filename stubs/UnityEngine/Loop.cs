@@ -15,7 +15,6 @@ namespace UnityEngine
         static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         static readonly List<Coroutine> routines = new List<Coroutine>();
         static readonly Dictionary<(Type, string, bool), MethodInfo> methods = new Dictionary<(Type, string, bool), MethodInfo>();
-        static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
 
         public static IReadOnlyList<GameObject> Objects => objects;
         public static TextWriter Output { get; set; } = Console.Out;
@@ -133,33 +132,6 @@ namespace UnityEngine
                 }
             }
             return m.Invoke(b, BindingFlags.DoNotWrapExceptions, null, args, null);
-        }
-
-        internal static Type FindType(string name)
-        {
-            if (types.TryGetValue(name, out var found))
-            {
-                return found;
-            }
-            found = typeof(Engine).Assembly.GetType("UnityEngine." + name);
-            foreach (var a in AppDomain.CurrentDomain.GetAssemblies())
-            {
-                if (found != null)
-                {
-                    break;
-                }
-                Type[] all;
-                try
-                {
-                    all = a.GetTypes();
-                }
-                catch (ReflectionTypeLoadException e)
-                {
-                    all = e.Types;
-                }
-                found = Array.Find(all, t => t != null && t.Name == name && typeof(Component).IsAssignableFrom(t));
-            }
-            return types[name] = found ?? throw new ArgumentException("No component type named " + name);
         }
 
         internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator routine, string name)

@@ -52,7 +52,6 @@ namespace UnityEngine
         public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
         public T GetComponent<T>() where T : Component => (T)GetComponent(typeof(T));
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
-        public Component AddComponent(string typeName) => AddComponent(Engine.FindType(typeName));
 
         public Component AddComponent(Type type)
         {
