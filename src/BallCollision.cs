@@ -26,15 +26,11 @@ public class BallCollision : MonoBehaviour
         // Only the first glove touch per shot changes the ball, because Game.HitGlove is set
         // before the change; a kinematic ball is skipped. Sideways speed drops to a quarter, e.g.
         // 8 becomes 2.
-        float val = GetComponent<Rigidbody>().velocity.x / 4;
         var vel = GetComponent<Rigidbody>().velocity;
-        vel.x = val;
-        GetComponent<Rigidbody>().velocity = vel;
+        vel.x /= 4;
         // Forward speed becomes a sixth and always points toward negative z, e.g. 12 becomes -2.
-        float val2 = -Mathf.Abs(GetComponent<Rigidbody>().velocity.z / 6);
-        var vel2 = GetComponent<Rigidbody>().velocity;
-        vel2.z = val2;
-        GetComponent<Rigidbody>().velocity = vel2;
+        vel.z = -Mathf.Abs(vel.z / 6);
+        GetComponent<Rigidbody>().velocity = vel;
         Source.PlayOneShot(Save[Random.Range(0, Save.Length)], 0.2f);
       }
   }

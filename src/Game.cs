@@ -368,9 +368,8 @@ public class Game : MonoBehaviour
         GameOverVideoMenu.color = new Color(Flash, Flash, Flash, 0.5f);
         GameOverVideoValue.material.color = Color.Lerp(GameOverVideoCurrencyColor, Color.white, Flash * 0.5f);
         
-        var MouseAnim = Mathf.Abs(Mathf.Sin(GameOverVideoFlash) * 0.5f);
         var Col = MainMoreBadge.color;
-        Col.a = MouseAnim;
+        Col.a = Mathf.Abs(Mathf.Sin(GameOverVideoFlash) * 0.5f);
         MainMoreBadge.color = Col;
 
         if(Menus.GameMode == 0)
@@ -502,8 +501,7 @@ public class Game : MonoBehaviour
                     var Clicked = Camera.main.ScreenPointToRay(Input.mousePosition);
                     // Only layer 16 is hit. If nothing is hit, RaycastHit.point stays at zero and
                     // the gloves head to the centre bottom.
-                    var Mask = (1 << 16);
-                    Physics.Raycast(Clicked, out RaycastHit, 300, Mask);
+                    Physics.Raycast(Clicked, out RaycastHit, 300, 1 << 16);
                     
                     // The goalie camera slides opposite to the finger, capped at ±2.7 units.
                     // Example: 270 pt left of centre at 163 DPI gives 2.7.
@@ -523,9 +521,8 @@ public class Game : MonoBehaviour
             #region Moving Gloves
             if(IsGoalie == true)
             {
-                var GoalieX = Mathf.Lerp(transform.position.x, GoalieSlide, 20 * Time.deltaTime);
                 var TransV = transform.position;
-                TransV.x = GoalieX;
+                TransV.x = Mathf.Lerp(transform.position.x, GoalieSlide, 20 * Time.deltaTime);
                 transform.position = TransV;
             }
             
@@ -534,24 +531,20 @@ public class Game : MonoBehaviour
             
             // The two gloves sit either side of the target, 1.1 × the glove scale apart, so a
             // larger glove widens the covered area.
-            var GLX = Mathf.Lerp(Glove.transform.position.x, GloveTargetPosition.x + Glove.transform.localScale.x * 1.1f, Time.deltaTime * SpeedGlove);
             var TV = Glove.transform.position;
-            TV.x = GLX;
+            TV.x = Mathf.Lerp(Glove.transform.position.x, GloveTargetPosition.x + Glove.transform.localScale.x * 1.1f, Time.deltaTime * SpeedGlove);
             Glove.transform.position = TV;
             
-            var GLY = Mathf.Lerp(Glove.transform.position.y, GloveTargetPosition.y, Time.deltaTime * SpeedGlove);
             var TV2 = Glove.transform.position;
-            TV2.y = GLY;
+            TV2.y = Mathf.Lerp(Glove.transform.position.y, GloveTargetPosition.y, Time.deltaTime * SpeedGlove);
             Glove.transform.position = TV2;
             
-            var GL2X = Mathf.Lerp(Glove2.transform.position.x, GloveTargetPosition.x - Glove.transform.localScale.x * 1.1f, Time.deltaTime * SpeedGlove);
             var TV3 = Glove2.transform.position;
-            TV3.x = GL2X;
+            TV3.x = Mathf.Lerp(Glove2.transform.position.x, GloveTargetPosition.x - Glove.transform.localScale.x * 1.1f, Time.deltaTime * SpeedGlove);
             Glove2.transform.position = TV3;
             
-            var GL2Y = Mathf.Lerp(Glove2.transform.position.y, GloveTargetPosition.y, Time.deltaTime * SpeedGlove);
             var TV4 = Glove2.transform.position;
-            TV4.y = GL2Y;
+            TV4.y = Mathf.Lerp(Glove2.transform.position.y, GloveTargetPosition.y, Time.deltaTime * SpeedGlove);
             Glove2.transform.position = TV4;
             
             // The tilt follows smoothed glove velocity, scaled 10× horizontally and 4× vertically,
@@ -576,9 +569,8 @@ public class Game : MonoBehaviour
             var ScaleV = Ball.transform.position.y * 5 + 26;
             Shadow.transform.position = new Vector3(Ball.transform.position.x - 0.18f - Ball.transform.position.y / 2 - 0.29f, -0.8577317f, Ball.transform.position.z - 0.03f);
             Shadow.transform.localScale = new Vector3(ScaleV * 1.2f, ScaleV, ScaleV);
-            var VectorValues = 0.5f - (Ball.transform.position.y - 0.69f) / 4;
             var color = Shadow.renderer.sharedMaterial.color;
-            color.a = VectorValues;
+            color.a = 0.5f - (Ball.transform.position.y - 0.69f) / 4;
             Shadow.renderer.sharedMaterial.color = color;
             #endregion
             #region Glove Shadow
@@ -594,9 +586,8 @@ public class Game : MonoBehaviour
             var ScaleV2 = Glove.transform.position.y * 5 + (26 * SzM);
             ShadowGlove.transform.position = new Vector3((Glove.transform.position.x + Glove2.transform.position.x) / 2 - Glove.transform.position.y / 8, -0.8577317f, Glove.transform.position.z - 0.03f);
             ShadowGlove.transform.localScale = new Vector3(ScaleV2 * 2.4f, ScaleV2, ScaleV2);
-            var VectorValues2 = 0.18f - (Glove.transform.position.y - 0.69f) / 4;
             var color2 = ShadowGlove.renderer.sharedMaterial.color;
-            color2.a = VectorValues2;
+            color2.a = 0.18f - (Glove.transform.position.y - 0.69f) / 4;
             ShadowGlove.renderer.sharedMaterial.color = color2;
             #endregion
         }
@@ -801,9 +792,7 @@ public class Game : MonoBehaviour
             Side = 1;
         
         // The sideways force scales with forward speed, just like player kicks.
-        var NewSpin = Spin * Side * Velocity.z;
-        
-        Kick(Velocity, 0, NewSpin, false);
+        Kick(Velocity, 0, Spin * Side * Velocity.z, false);
     }
 
     public virtual IEnumerator DetectResult(bool IsYou)
@@ -1677,16 +1666,14 @@ public class Game : MonoBehaviour
         {
             if(i == 0)
             {
-                var Value = Random.Range(54, 65);
                 var TV = Fireworks[i].transform.position;
-                TV.y = Value;
+                TV.y = Random.Range(54, 65);
                 Fireworks[i].transform.position = TV;
             }
             else
             {
-                var Value = Random.Range(44, 58);
                 var TV = Fireworks[i].transform.position;
-                TV.y = Value;
+                TV.y = Random.Range(44, 58);
                 Fireworks[i].transform.position = TV;
             }
             
@@ -1897,14 +1884,14 @@ public class Game : MonoBehaviour
             Menu.Get("GameOverStatExplanation").guiText.text = Loc.L("PopularityEx");
         
         // The video offer shows on about a third of wins, and only when a video is cached.
-        if(YourScore > OppScore && Menu.CachedVideo() && !(Random.value >= 0.33f))
+        if(YourScore > OppScore && Menu.CachedVideo() && Random.value < 0.33f)
         {
             GameOverVideoMenu.gameObject.SetActive(true);
             GameOverVideoCoins = CoinsVictory + CoinsWinStreak + 5;
             GameOverVideoValue.text = "+" + GameOverVideoCoins;
         }
         
-        Menu.Get("GameOverCoinValues").guiText.text = CoinsVictory + "\n" + CoinsWinStreak + "\n" + "5" + "\n";
+        Menu.Get("GameOverCoinValues").guiText.text = CoinsVictory + "\n" + CoinsWinStreak + "\n5\n";
 
         StartCoroutine("GameOverCoinCount", CoinsVictory + CoinsWinStreak + 5);
         
@@ -2185,7 +2172,7 @@ public class Game : MonoBehaviour
 
     public virtual void FlurryStatsGenerate()
     {
-        Menus.FlurryStats = "Currency" + "," + Saver.GetInt("Currency") + ",Wins," + Saver.GetInt("totalWins") + ",Losses," + Saver.GetInt("totalLosses") + ",Practices," + Saver.GetInt("totalPractices");
+        Menus.FlurryStats = "Currency," + Saver.GetInt("Currency") + ",Wins," + Saver.GetInt("totalWins") + ",Losses," + Saver.GetInt("totalLosses") + ",Practices," + Saver.GetInt("totalPractices");
     }
 
     public virtual void CompletePurchase(string message)
@@ -2259,9 +2246,8 @@ public class Game : MonoBehaviour
         
         TickerLevel.text = Loc.L("Level") + " " + Menu.Level();
         
-        var newWidth = Menu.Progress() * 51 * Settings.Scale;
         var tr = TickerLevelFill.pixelInset;
-        tr.width = newWidth;
+        tr.width = Menu.Progress() * 51 * Settings.Scale;
         TickerLevelFill.pixelInset = tr;
     }
 
@@ -2303,47 +2289,41 @@ public class Game : MonoBehaviour
                 {
                     // The chosen drawer slides open at 250 points per second and the others close.
                     // Everything is clamped between the recorded open and closed positions.
-                    var X = Mathf.Clamp(Drawers[i].pixelInset.x + 250 * Settings.Scale * Time.deltaTime, DrawerClosed, DrawerOpen);
                     var Target = Drawers[i].pixelInset;
-                    Target.x = X;
+                    Target.x = Mathf.Clamp(Drawers[i].pixelInset.x + 250 * Settings.Scale * Time.deltaTime, DrawerClosed, DrawerOpen);
                     Drawers[i].pixelInset = Target;
                 }
                 else
                 {
-                    var X = Mathf.Clamp(Drawers[i].pixelInset.x - 250 * Settings.Scale * Time.deltaTime, DrawerClosed, DrawerOpen);
                     var Target = Drawers[i].pixelInset;
-                    Target.x = X;
+                    Target.x = Mathf.Clamp(Drawers[i].pixelInset.x - 250 * Settings.Scale * Time.deltaTime, DrawerClosed, DrawerOpen);
                     Drawers[i].pixelInset = Target;
                 }
             
             // Drawers 7 and 8 also move the left or right ticker tab.
             if(Drawer == 7)
             {
-                var X = Mathf.Clamp(DrawerTickerLeft.pixelInset.x - 250 * Settings.Scale * Time.deltaTime, -169 * Settings.Scale, -154 * Settings.Scale);
                 var Target = DrawerTickerLeft.pixelInset;
-                Target.x = X;
+                Target.x = Mathf.Clamp(DrawerTickerLeft.pixelInset.x - 250 * Settings.Scale * Time.deltaTime, -169 * Settings.Scale, -154 * Settings.Scale);
                 DrawerTickerLeft.pixelInset = Target;
             }
             else
             {
-                var X = Mathf.Clamp(DrawerTickerLeft.pixelInset.x + 250 * Settings.Scale * Time.deltaTime, -169 * Settings.Scale, -154 * Settings.Scale);
                 var Target = DrawerTickerLeft.pixelInset;
-                Target.x = X;
+                Target.x = Mathf.Clamp(DrawerTickerLeft.pixelInset.x + 250 * Settings.Scale * Time.deltaTime, -169 * Settings.Scale, -154 * Settings.Scale);
                 DrawerTickerLeft.pixelInset = Target;
             }
             
             if(Drawer == 8)
             {
-                var X = Mathf.Clamp(DrawerTickerRight.pixelInset.x + 250 * Settings.Scale * Time.deltaTime, 153.5f * Settings.Scale, 168.5f * Settings.Scale);
                 var Target = DrawerTickerRight.pixelInset;
-                Target.x = X;
+                Target.x = Mathf.Clamp(DrawerTickerRight.pixelInset.x + 250 * Settings.Scale * Time.deltaTime, 153.5f * Settings.Scale, 168.5f * Settings.Scale);
                 DrawerTickerRight.pixelInset = Target;
             }
             else
             {
-                var X = Mathf.Clamp(DrawerTickerRight.pixelInset.x - 250 * Settings.Scale * Time.deltaTime, 153.5f * Settings.Scale, 168.5f * Settings.Scale);
                 var Target = DrawerTickerRight.pixelInset;
-                Target.x = X;
+                Target.x = Mathf.Clamp(DrawerTickerRight.pixelInset.x - 250 * Settings.Scale * Time.deltaTime, 153.5f * Settings.Scale, 168.5f * Settings.Scale);
                 DrawerTickerRight.pixelInset = Target;
             }
             
@@ -2687,9 +2667,8 @@ public class Game : MonoBehaviour
             
             EquipmentStatValues[i].text = Mathf.Round(Stats * 1000).ToString();
 
-            var newHeight = 165 * Settings.Scale * Stats;
             var tr = EquipmentFills[i].pixelInset;
-            tr.height = newHeight;
+            tr.height = 165 * Settings.Scale * Stats;
             EquipmentFills[i].pixelInset = tr;
         }
         
@@ -3093,10 +3072,8 @@ public class Game : MonoBehaviour
                             EquipmentStatUpgradeValues[i].text = (UpgradeAmount * 1000).ToString();
                             EquipmentUpgradeFills[i].gameObject.SetActive(true);
                             
-                            var newHeight = EquipmentFills[i].pixelInset.height + (UpgradeAmount * 165 * Settings.Scale);
-                            
                             var tr = EquipmentUpgradeFills[i].pixelInset;
-                            tr.height = newHeight;
+                            tr.height = EquipmentFills[i].pixelInset.height + (UpgradeAmount * 165 * Settings.Scale);
                             EquipmentUpgradeFills[i].pixelInset = tr;
                         }
                     }
@@ -3155,7 +3132,7 @@ public class Game : MonoBehaviour
             if(Name == "StorePrize")
             {
                 // A prize can be claimed only when the timer has run out.
-                if(!(Menus.TimeUntilNextPrize > 0))
+                if(Menus.TimeUntilNextPrize <= 0)
                     StartCoroutine(Menu.ClaimPrizeHit(true));
             }
             else if(Name == "StoreOverlay0")
