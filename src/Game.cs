@@ -254,7 +254,7 @@ public class Game : MonoBehaviour
     private int EquipmentUpgradeHighlighted = -1;
     #endregion
 
-    #region XX Properties
+    #region Season Properties
 
     private bool ResultIsIn = false;
 
@@ -317,7 +317,7 @@ public class Game : MonoBehaviour
             SetEquipment(i, EquipmentVisible[i], TierVisible[i]);
         }
         #endregion
-        #region XX Code
+        #region Season Code
         for(var i = 0 ; i < Sport.teamNames.Length ; i++)
             Menu.Get("SeasonNTeamImage" + i).guiTexture.texture = (Texture)Resources.Load("Season" + Sport.teamNames[i] + Settings.Suffix);
         
@@ -450,12 +450,12 @@ public class Game : MonoBehaviour
                                         // Curve comes from how far the last touch in the upper
                                         // three quarters of the screen sits from the centre.
                                         // Touches on the right give negative curve.
-                                        var XDifc = Mathf.Clamp((Screen.width / 2 - ImpactPoint) / (Settings.DPI / 163f), -75, 75);
+                                        var Curve = Mathf.Clamp((Screen.width / 2 - ImpactPoint) / (Settings.DPI / 163f), -75, 75);
                                         // The curve scales with forward speed and ball curve stat,
                                         // so hard shots bend more. Example: 50 × 20 × 1.5 = 1500.
-                                        XDifc *= kickVector.z * (YourBallCurve + 1);
+                                        Curve *= kickVector.z * (YourBallCurve + 1);
                                         
-                                        Kick(kickVector, TouchMul, XDifc, true);
+                                        Kick(kickVector, TouchMul, Curve, true);
                                     }
                         
                         LastTouchPosition = TouchPosition;
@@ -574,16 +574,16 @@ public class Game : MonoBehaviour
             Shadow.renderer.sharedMaterial.color = color;
             #endregion
             #region Glove Shadow
-            float SzM;
+            float GloveSizeMul;
 
             if(IsGoalie == false)
-                SzM = (OppGloveSize / 2) + 0.5f;
+                GloveSizeMul = (OppGloveSize / 2) + 0.5f;
             else
-                SzM = (YourGloveSize / 2) + 0.5f;
+                GloveSizeMul = (YourGloveSize / 2) + 0.5f;
             
             // The glove shadow's base size scales with the active glove size stat. Size 0 gives
             // half size and size 1 gives full size.
-            var ScaleV2 = Glove.transform.position.y * 5 + (26 * SzM);
+            var ScaleV2 = Glove.transform.position.y * 5 + (26 * GloveSizeMul);
             ShadowGlove.transform.position = new Vector3((Glove.transform.position.x + Glove2.transform.position.x) / 2 - Glove.transform.position.y / 8, -0.8577317f, Glove.transform.position.z - 0.03f);
             ShadowGlove.transform.localScale = new Vector3(ScaleV2 * 2.4f, ScaleV2, ScaleV2);
             var color2 = ShadowGlove.renderer.sharedMaterial.color;
@@ -803,7 +803,7 @@ public class Game : MonoBehaviour
         
         // Maps rounds 1–10 to HUD slot 0–4. Both sides of a round pair share one slot, and
         // overtime rounds reuse slot 4.
-        var TheInt = Mathf.Clamp((CurrentRound - 1) / 2, 0, 4);
+        var HUDSlot = Mathf.Clamp((CurrentRound - 1) / 2, 0, 4);
         
         // The shot is watched for at most 3 s. It ends when the ball stops moving forward, passes
         // z 52.4, or crosses the goal plane outside the posts.
@@ -828,13 +828,13 @@ public class Game : MonoBehaviour
                             IncrementScore(1);
                             Makes++;
                             ConsecutiveMakesYou++;
-                            HUDResultYou[TheInt].texture = HUDO;
+                            HUDResultYou[HUDSlot].texture = HUDO;
                         }
                         else
                         {
                             OpponentScore("1");
                             ConsecutiveMakesOpp++;
-                            HUDResultOpp[TheInt].texture = HUDO;
+                            HUDResultOpp[HUDSlot].texture = HUDO;
                         }
                     }
             
@@ -855,12 +855,12 @@ public class Game : MonoBehaviour
             {
                 Misses++;
                 ConsecutiveMakesYou = 0;
-                HUDResultYou[TheInt].texture = HUDX;
+                HUDResultYou[HUDSlot].texture = HUDX;
             }
             else
             {
                 ConsecutiveMakesOpp = 0;
-                HUDResultOpp[TheInt].texture = HUDX;
+                HUDResultOpp[HUDSlot].texture = HUDX;
                 
                 if(HitGlove == true)
                     Handheld.Vibrate();
@@ -868,9 +868,9 @@ public class Game : MonoBehaviour
         }
         
         if(IsYou)
-            HUDResultYou[TheInt].enabled = true;
+            HUDResultYou[HUDSlot].enabled = true;
         else
-            HUDResultOpp[TheInt].enabled = true;
+            HUDResultOpp[HUDSlot].enabled = true;
         
         ResultIsIn = true;
 
@@ -1504,19 +1504,19 @@ public class Game : MonoBehaviour
     {
         BallIsIn = true;
         
-        var CurrentX = 1f;
+        var CurrentY = 1f;
 
         // Eases toward -0.12 and stops at -0.11, because a lerp never reaches its target. The ball
         // then spins in place.
-        while(CurrentX > -0.11f)
+        while(CurrentY > -0.11f)
         {
-            CurrentX = Mathf.Lerp(CurrentX, -0.12f, Time.deltaTime * 3);
+            CurrentY = Mathf.Lerp(CurrentY, -0.12f, Time.deltaTime * 3);
             
             var TV = Ball.transform.localPosition;
-            TV.y = CurrentX;
+            TV.y = CurrentY;
             Ball.transform.localPosition = TV;
             
-            Ball.transform.localEulerAngles = new Vector3(Mathf.Sin(CurrentX + 0.11f) * 700 + 90, 0, 0);
+            Ball.transform.localEulerAngles = new Vector3(Mathf.Sin(CurrentY + 0.11f) * 700 + 90, 0, 0);
             
             yield return null;
         }
@@ -1532,17 +1532,17 @@ public class Game : MonoBehaviour
     {
         GloveIsIn = true;
 
-        var CurrentX = 1f;
+        var CurrentY = 1f;
 
-        while(CurrentX > -0.12f)
+        while(CurrentY > -0.12f)
         {
-            CurrentX = Mathf.Lerp(CurrentX, -0.13f, Time.deltaTime * 3);
+            CurrentY = Mathf.Lerp(CurrentY, -0.13f, Time.deltaTime * 3);
             
             var TV = Glove.transform.localPosition;
-            TV.y = CurrentX;
+            TV.y = CurrentY;
             Glove.transform.localPosition = TV;
             
-            Glove.transform.localEulerAngles = new Vector3(Mathf.Sin(CurrentX + 0.12f) * 700 - 90, 0, 0);
+            Glove.transform.localEulerAngles = new Vector3(Mathf.Sin(CurrentY + 0.12f) * 700 - 90, 0, 0);
             
             yield return null;
         }
@@ -1558,19 +1558,19 @@ public class Game : MonoBehaviour
     {
         BallIsIn = false;
         
-        var CurrentX = Ball.transform.localPosition.y;
+        var CurrentY = Ball.transform.localPosition.y;
         
         // Slides out only if the ball is low enough to be visible.
-        if(CurrentX < 0.5f)
-            while(CurrentX > -1.3f)
+        if(CurrentY < 0.5f)
+            while(CurrentY > -1.3f)
             {
-                CurrentX = Mathf.Lerp(CurrentX, -2f, Time.deltaTime * 2);
+                CurrentY = Mathf.Lerp(CurrentY, -2f, Time.deltaTime * 2);
 
                 var TV = Ball.transform.localPosition;
-                TV.y = CurrentX;
+                TV.y = CurrentY;
                 Ball.transform.localPosition = TV;
                 
-                Ball.transform.localEulerAngles = new Vector3(Mathf.Sin(CurrentX - 0.2f) * 800 + 90, 0, 0);
+                Ball.transform.localEulerAngles = new Vector3(Mathf.Sin(CurrentY - 0.2f) * 800 + 90, 0, 0);
                 
                 yield return null;
             }
@@ -1580,18 +1580,18 @@ public class Game : MonoBehaviour
     {
         GloveIsIn = false;
         
-        var CurrentX = Glove.transform.localPosition.y;
+        var CurrentY = Glove.transform.localPosition.y;
         
-        if(CurrentX < 1.5f)
-            while(CurrentX > -2.4f)
+        if(CurrentY < 1.5f)
+            while(CurrentY > -2.4f)
             {
-                CurrentX = Mathf.Lerp(CurrentX, -6f, Time.deltaTime * 2);
+                CurrentY = Mathf.Lerp(CurrentY, -6f, Time.deltaTime * 2);
 
                 var TV = Glove.transform.localPosition;
-                TV.y = CurrentX;
+                TV.y = CurrentY;
                 Glove.transform.localPosition = TV;
                 
-                Glove.transform.localEulerAngles = new Vector3(Mathf.Sin(CurrentX - 0.2f) * 800 - 90, 0, 0);
+                Glove.transform.localEulerAngles = new Vector3(Mathf.Sin(CurrentY - 0.2f) * 800 - 90, 0, 0);
                 
                 yield return null;
             }
@@ -2018,23 +2018,23 @@ public class Game : MonoBehaviour
 
     public virtual void MatchPrefixGenerate()
     {
-        var TisV = new int[Sport.Equipment.Length];
-        var TisTv = new int[Sport.Equipment.Length];
+        var EquipmentItems = new int[Sport.Equipment.Length];
+        var EquipmentTiers = new int[Sport.Equipment.Length];
         
         for(var i = 0; i < Sport.Equipment.Length ; i++)
         {
-            TisV[i] = Saver.GetInt("CurrentEquipment" + i);
-            TisTv[i] = Saver.GetInt("CurrentTier" + i);
+            EquipmentItems[i] = Saver.GetInt("CurrentEquipment" + i);
+            EquipmentTiers[i] = Saver.GetInt("CurrentTier" + i);
         }
         
-        if(TisV[0] == 0)
+        if(EquipmentItems[0] == 0)
             if(Saver.GetBoolean("ProPack"))
             {
-                TisV[0] = 99;
-                TisTv[0] = 0;
+                EquipmentItems[0] = 99;
+                EquipmentTiers[0] = 0;
             }
         
-        Menus.MatchPrefix = TisV[0] + ",,," + TisTv[0] + ",,," + TisV[1] + ",,," + TisTv[1] + ",,," + YourGloveSize + ",,," + Saver.GetInt("Popularity");
+        Menus.MatchPrefix = EquipmentItems[0] + ",,," + EquipmentTiers[0] + ",,," + EquipmentItems[1] + ",,," + EquipmentTiers[1] + ",,," + YourGloveSize + ",,," + Saver.GetInt("Popularity");
     }
 
     public virtual void MatchPrefixOpponent(UnityScript.Lang.Array OpponentPrefix)
@@ -2054,17 +2054,17 @@ public class Game : MonoBehaviour
     {        
         // The opponent log is split into rounds. The loop wraps to round 0 at the end, so replay
         // never runs out.
-        var Array = Regex.Split(Menus.MatchActionOpp, "`");
+        var Rounds = Regex.Split(Menus.MatchActionOpp, "`");
         var LastGoalie = IsGoalie;
         
-        for(var i = 0 ; i < Array.Length ; i++)
+        for(var i = 0 ; i < Rounds.Length ; i++)
         {
-            var Direction = 1;
+            var PlayerKickTick = 1;
             var MoveOn = true;
             
             if(IsGoalie == true)
             {
-                var Points = Regex.Split(Array[i], ",,");
+                var Points = Regex.Split(Rounds[i], ",,");
                 
                 var Fire = false;
                 
@@ -2090,7 +2090,7 @@ public class Game : MonoBehaviour
             {
                 // Three parts split by "k": pre-kick positions, in-flight offsets and post-result
                 // offsets.
-                var Action = Regex.Split(Array[i], "k");
+                var Action = Regex.Split(Rounds[i], "k");
                 var PlayerKick = Regex.Split(Action[0], ",,");
                 var PlayerPositions = Regex.Split(Action[1], ",,");
                 var OppPositions = Regex.Split(Action[2], ",,");
@@ -2105,13 +2105,13 @@ public class Game : MonoBehaviour
                     
                     // Pre-kick positions play back and forth, because the step reverses at each
                     // end.
-                    if(Direction == PlayerKick.Length - 1)
+                    if(PlayerKickTick == PlayerKick.Length - 1)
                         MoveOn = false;
-                    else if(Direction == 1)
+                    else if(PlayerKickTick == 1)
                         MoveOn = true;
                     
                     if(Kicked == false)
-                        ReceiveGlovePosition(PlayerKick[Direction]);
+                        ReceiveGlovePosition(PlayerKick[PlayerKickTick]);
                     else
                         if(ResultIsIn == false)
                         {
@@ -2143,15 +2143,15 @@ public class Game : MonoBehaviour
                         }
                     
                     if(MoveOn == true)
-                        Direction++;
+                        PlayerKickTick++;
                     else
-                        Direction--;
+                        PlayerKickTick--;
                 }
             }
             
             LastGoalie = IsGoalie;
             
-            if(i == Array.Length - 1)
+            if(i == Rounds.Length - 1)
                 i = -1;
         }
     }
@@ -2372,10 +2372,10 @@ public class Game : MonoBehaviour
             Menu.Sho("PlayoffsChampionship");
             
             // The championship round's names are comma separated, as the two finalists.
-            var Divide = Regex.Split(Sport.Plf_NamesByRound(4), ",");
+            var Finalists = Regex.Split(Sport.Plf_NamesByRound(Sport.kPlfRounds), ",");
             
-            Menu.Get("PlayoffsNamesChamp1").guiText.text = Divide[0];
-            Menu.Get("PlayoffsNamesChamp2").guiText.text = Divide[1];
+            Menu.Get("PlayoffsNamesChamp1").guiText.text = Finalists[0];
+            Menu.Get("PlayoffsNamesChamp2").guiText.text = Finalists[1];
         }
     }
 
@@ -2442,28 +2442,28 @@ public class Game : MonoBehaviour
                 for(var i = 0 ; i < 2 ; i++)
                     if(i < SeasonVisibleDivisions)
                     {
-                        var TempStr = string.Empty;
-                        var TempStr2 = string.Empty;
+                        var TeamsText = string.Empty;
+                        var RecordsText = string.Empty;
                         
                         var OrderedTeams = Sport.Ssn_OrderedDivision(i + SeasonStandingsPage);
                         for(var j = 0 ; j < Sport.kSsnTeamsPerDiv ; j++)
                         {
                             if(j != 0)
                             {
-                                TempStr += "\n";
-                                TempStr2 += "\n";
+                                TeamsText += "\n";
+                                RecordsText += "\n";
                             }
                             
-                            TempStr += Sport.teamNames[OrderedTeams[j]];
+                            TeamsText += Sport.teamNames[OrderedTeams[j]];
                             
                             var WinsOf = Sport.Ssn_WinsForTeam(OrderedTeams[j]);
                             
-                            TempStr2 += WinsOf + "-" + ((Sport.Ssn_CurWeek() - WinsOf) - 1);
+                            RecordsText += WinsOf + "-" + ((Sport.Ssn_CurWeek() - WinsOf) - 1);
                         }
                         
-                        SeasonRStandingsDivisions[i].text = Sport.kSssnDivisions[i + SeasonStandingsPage];
-                        SeasonRStandingsTeams[i].text = TempStr;
-                        SeasonRStandingsRecords[i].text = TempStr2;
+                        SeasonRStandingsDivisions[i].text = Sport.kSsnDivisions[i + SeasonStandingsPage];
+                        SeasonRStandingsTeams[i].text = TeamsText;
+                        SeasonRStandingsRecords[i].text = RecordsText;
                     }
                     else
                     {
@@ -2764,32 +2764,32 @@ public class Game : MonoBehaviour
 
     public virtual void SetEquipmentUpgradeLevel(int UpgradeType, int Level)
     {
-        string TierE = null;
-        Color Colori = new Color();
+        string Grade = null;
+        Color GradeColor = new Color();
         
         if(Level == 0)
         {
-            TierE = "D";
-            Colori = new Color(1, 0, 0, 1);
+            Grade = "D";
+            GradeColor = new Color(1, 0, 0, 1);
         }
         else if(Level == 1)
         {
-            TierE = "C";
-            Colori = new Color(1, 0.5f, 0, 1);
+            Grade = "C";
+            GradeColor = new Color(1, 0.5f, 0, 1);
         }
         else if(Level == 2)
         {
-            TierE = "B";
-            Colori = new Color(0.5f, 1, 0, 1);
+            Grade = "B";
+            GradeColor = new Color(0.5f, 1, 0, 1);
         }
         else if(Level == 3)
         {
-            TierE = "A";
-            Colori = new Color(0, 1, 0, 1);
+            Grade = "A";
+            GradeColor = new Color(0, 1, 0, 1);
         }
         
-        EquipmentUpgradeValues[UpgradeType].text = TierE;
-        EquipmentUpgradeValues[UpgradeType].material.color = Colori;
+        EquipmentUpgradeValues[UpgradeType].text = Grade;
+        EquipmentUpgradeValues[UpgradeType].material.color = GradeColor;
     }
     
     public virtual IEnumerator FlashEquipmentUpgrade(int UpgradeType)
@@ -2846,7 +2846,7 @@ public class Game : MonoBehaviour
         ResultSave.gameObject.SetActive(false);
         
         var Counter = 0f;
-        var Usable = 0.01f;
+        var ResultScale = 0.01f;
         
         GUITexture TargetTex = null;
         
@@ -2861,16 +2861,16 @@ public class Game : MonoBehaviour
         
         TargetTex.gameObject.SetActive(true);
         
-        while(Usable > 0)
+        while(ResultScale > 0)
         {
             Counter += 5.5f * Time.deltaTime;
             
             if(Counter < 8)
-                Usable = Mathf.Abs(Mathf.Sin(Counter)) * 0.8f + 0.25f;
+                ResultScale = Mathf.Abs(Mathf.Sin(Counter)) * 0.8f + 0.25f;
             else
-                Usable -= Time.deltaTime * 10;
+                ResultScale -= Time.deltaTime * 10;
             
-            TargetTex.pixelInset = new Rect(OriginalRect.x * Usable, OriginalRect.y * Usable, OriginalRect.width * Usable, OriginalRect.height * Usable);
+            TargetTex.pixelInset = new Rect(OriginalRect.x * ResultScale, OriginalRect.y * ResultScale, OriginalRect.width * ResultScale, OriginalRect.height * ResultScale);
             
             yield return null;
         }
@@ -2893,15 +2893,15 @@ public class Game : MonoBehaviour
                 {
                     if(IsSeason)
                     {
-                        var TheWk = Sport.Ssn_CurWeek();
+                        var PreviousSeasonWeek = Sport.Ssn_CurWeek();
                         
                         // Quitting a season game counts as a loss.
                         Sport.Ssn_GameFinished(false);
                         
                         if(!Sport.Ssn_InProgress())
-                            if(TheWk == 16)
+                            if(PreviousSeasonWeek == Sport.kSsnWeeksReg)
                                 Menu.Popup(Loc.L("S_Sorry"), Loc.L("S_MissedPlayoffs"));
-                            else if(TheWk > 16)
+                            else if(PreviousSeasonWeek > Sport.kSsnWeeksReg)
                                 Menu.Popup(Loc.L("S_Sorry"), Loc.L("S_Eliminated"));
                     }
                     
@@ -2984,7 +2984,7 @@ public class Game : MonoBehaviour
             else if(Name == "SeasonRArrow")
             {
                 SeasonStandingsPage += SeasonVisibleDivisions;
-                if(SeasonStandingsPage >= Sport.kSssnDivisions.Length)
+                if(SeasonStandingsPage >= Sport.kSsnDivisions.Length)
                     SeasonStandingsPage = 0;
                 
                 ShowSeason();
@@ -3035,11 +3035,11 @@ public class Game : MonoBehaviour
             }
             else if(Menu.Begins("EquipmentUpgrade"))
             {
-                var IsUpgradeNum = Menu.Trim();
-                var CurrentUpgradeLevel = GetEquipmentUpgradeLevel(EquipmentKind, EquipmentVisible[EquipmentKind], IsUpgradeNum);
+                var UpgradeCategory = Menu.Trim();
+                var CurrentUpgradeLevel = GetEquipmentUpgradeLevel(EquipmentKind, EquipmentVisible[EquipmentKind], UpgradeCategory);
                 // Cost grows as a power of 1.6 with both item index and level, plus a per-category
                 // scale. Example: item 0, level 0 gives 2^1.6 × 3^1.6 ≈ 17.6 plus the scale term.
-                var UpgradeCost = (int)(Mathf.Pow((EquipmentVisible[EquipmentKind] + 2), 1.6f) * Mathf.Pow((CurrentUpgradeLevel + 3), 1.6f) + (Sport.Equipment[EquipmentKind].UpgradeCategories[IsUpgradeNum].UpgradeCostScale * (EquipmentVisible[EquipmentKind] + 1) / 2));
+                var UpgradeCost = (int)(Mathf.Pow((EquipmentVisible[EquipmentKind] + 2), 1.6f) * Mathf.Pow((CurrentUpgradeLevel + 3), 1.6f) + (Sport.Equipment[EquipmentKind].UpgradeCategories[UpgradeCategory].UpgradeCostScale * (EquipmentVisible[EquipmentKind] + 1) / 2));
                 
                 if(CurrentUpgradeLevel == 3)
                 {
@@ -3049,22 +3049,22 @@ public class Game : MonoBehaviour
                 
                 // The first tap previews the upgrade and a second tap on the same one buys it. If
                 // coins are short, nothing happens.
-                if(EquipmentUpgradeHighlighted != IsUpgradeNum)
+                if(EquipmentUpgradeHighlighted != UpgradeCategory)
                 {
                     StartCoroutine(ShowEquipment());
                     
-                    EquipmentUpgradeHighlighted = IsUpgradeNum;
+                    EquipmentUpgradeHighlighted = UpgradeCategory;
                     StartCoroutine("FlashEquipmentUpgrade", EquipmentUpgradeHighlighted);
-                    EquipmentUpgradeOverlays[IsUpgradeNum].gameObject.SetActive(true);
-                    EquipmentUpgradeCoins[IsUpgradeNum].gameObject.SetActive(true);
-                    EquipmentUpgradeDarks[IsUpgradeNum].gameObject.SetActive(true);
-                    EquipmentUpgradeCosts[IsUpgradeNum].gameObject.SetActive(true);
-                    EquipmentUpgradeCosts[IsUpgradeNum].text = "-" + UpgradeCost;
-                    SetEquipmentUpgradeLevel(IsUpgradeNum, CurrentUpgradeLevel + 1);
+                    EquipmentUpgradeOverlays[UpgradeCategory].gameObject.SetActive(true);
+                    EquipmentUpgradeCoins[UpgradeCategory].gameObject.SetActive(true);
+                    EquipmentUpgradeDarks[UpgradeCategory].gameObject.SetActive(true);
+                    EquipmentUpgradeCosts[UpgradeCategory].gameObject.SetActive(true);
+                    EquipmentUpgradeCosts[UpgradeCategory].text = "-" + UpgradeCost;
+                    SetEquipmentUpgradeLevel(UpgradeCategory, CurrentUpgradeLevel + 1);
                     
                     for(var i = 0 ; i < Sport.Equipment[EquipmentKind].StatNames.Length ; i++)
                     {
-                        var UpgradeAmount = Sport.Equipment[EquipmentKind].UpgradeCategories[IsUpgradeNum].UpgradeAmount[i];
+                        var UpgradeAmount = Sport.Equipment[EquipmentKind].UpgradeCategories[UpgradeCategory].UpgradeAmount[i];
                         if(UpgradeAmount != 0)
                         {
                             EquipmentUpgradeArrows[i].gameObject.SetActive(true);
@@ -3082,7 +3082,7 @@ public class Game : MonoBehaviour
                     if(Saver.GetInt("Currency") >= UpgradeCost)
                     {
                         AddCurrency(-UpgradeCost);
-                        Saver.Set("UpgradeLevel" + EquipmentKind + "_" + EquipmentVisible[EquipmentKind] + "_" + IsUpgradeNum, CurrentUpgradeLevel + 1);
+                        Saver.Set("UpgradeLevel" + EquipmentKind + "_" + EquipmentVisible[EquipmentKind] + "_" + UpgradeCategory, CurrentUpgradeLevel + 1);
                         Saver.Save();
                         StartCoroutine(ShowEquipment());
                     }

@@ -33,7 +33,7 @@ public class Sports : MonoBehaviour
 
     // League
     public string[] teamNames = new string[] { "Scotland", "Netherlands", "Brazil", "France", "Bosnia", "Egypt", "Germany", "Uruguay", "Argentina", "Ireland", "USA", "Japan", "Ghana", "Ivory Coast", "Poland", "Nigeria" };
-    public string[] kSssnDivisions = new string[] { "North", "South", "East", "West" };
+    public string[] kSsnDivisions = new string[] { "North", "South", "East", "West" };
     public int kSsnTeamsPerDiv = 4;
     public int kSsnWeeksReg = 16;
     public int kSsnPlfRounds = 2;
@@ -241,7 +241,7 @@ public class Sports : MonoBehaviour
             if(SsnWeek > kSsnWeeksReg)
             {
                 // Division winners: North - South, East - West
-                SsnPlf = new int[kSssnDivisions.Length];
+                SsnPlf = new int[kSsnDivisions.Length];
                 for(var d = 0 ; d < SsnPlf.Length ; d++)
                     SsnPlf[d] = Ssn_OrderedDivision(d)[0];
                 if(Array.IndexOf(SsnPlf, SsnTeam) < 0)
