@@ -273,7 +273,7 @@ public class Game : MonoBehaviour
     private int SeenMoreApps = 1;
     #endregion
 
-    #region Properties
+    #region Methods
     public virtual void Start()
     {
         #region Properties
