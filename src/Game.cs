@@ -2066,12 +2066,12 @@ public class Game : MonoBehaviour
             {
                 var Points = Regex.Split(Rounds[i], ",,");
                 
-                var Fire = false;
+                var Fired = false;
                 
                 // Waits for the role to change before moving to the next recorded round.
                 while(LastGoalie == IsGoalie)
                 {
-                    if(Fire == false)
+                    if(Fired == false)
                     {
                         var Values = Regex.Split(string.Join(",", Points), ",");
                         
@@ -2080,7 +2080,7 @@ public class Game : MonoBehaviour
                         
                         StartCoroutine(ReceiveKickOpp(Values[2] + "," + Values[3] + "," + Values[4] + "," + Values[5] + "," + Values[6]));
                         
-                        Fire = true;
+                        Fired = true;
                     }
                     else
                         yield return null;
@@ -2135,8 +2135,8 @@ public class Game : MonoBehaviour
                         }
                         else
                         {
-                            var Relv = Regex.Split(OppPositions[OppPositionsTick], ",");
-                            ReceiveGlovePosition((float.Parse(Relv[0]) + Ball.transform.position.x).ToString() + "," + (float.Parse(Relv[1]) + Ball.transform.position.y).ToString());
+                            var RelVector = Regex.Split(OppPositions[OppPositionsTick], ",");
+                            ReceiveGlovePosition((float.Parse(RelVector[0]) + Ball.transform.position.x).ToString() + "," + (float.Parse(RelVector[1]) + Ball.transform.position.y).ToString());
                             
                             if(OppPositionsTick < OppPositions.Length - 1)
                                 OppPositionsTick++;
